@@ -1,0 +1,104 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Plays the level that example/ lays out, frame by frame, on the lines a player types there
+public class GameTests
+{
+	// Screen pixels of what the layout holds: the left, right and vertical cues, the bird and empty space
+	private const string leftCue = "250 150", rightCue = "550 150", verticalCue = "400 50", bird = "400 150", empty = "400 300";
+
+	public GameTests()
+	{
+		GameManager.currentLevelIndex = 0;
+		Level.quit = false;
+		Engine.Load(GameManager.levelArray[0]);
+		Level.Run("1");
+	}
+
+	private static CueBehaviour Cue(string name)
+	{
+		return GameObject.FindGameObjectsWithTag("Cue").Select(o => o.GetComponent<CueBehaviour>()).Single(c => c.GetType().Name == name);
+	}
+
+	[Fact]
+	public void A_click_pushes_only_the_cue_under_the_mouse()
+	{
+		Level.Run("1 Mouse0 " + empty);
+		Level.Run("1 Mouse0 " + bird);
+		Assert.All(new[] { "LeftCue", "RightCue", "VerticalCue" }, name => Assert.Equal(CueBehaviour.CueStates.rest, Cue(name).currentState));
+
+		Level.Run("1 Mouse0 " + rightCue);
+		Assert.Equal(CueBehaviour.CueStates.pushing, Cue("RightCue").currentState);
+		Assert.Equal(CueBehaviour.CueStates.rest, Cue("LeftCue").currentState);
+	}
+
+	[Theory]
+	[InlineData("LeftCue", leftCue, "440 150", -3f, 0f)]
+	[InlineData("RightCue", rightCue, "360 150", 3f, 0f)]
+	[InlineData("VerticalCue", verticalCue, "400 200", -5f, -2f)]
+	public void A_pushed_cue_is_extruded_refuses_a_push_there_and_returns_to_rest(string name, string mouse, string extrudedMouse, float rest, float extruded)
+	{
+		CueBehaviour cue = Cue(name);
+		float Along() => name == "VerticalCue" ? cue.transform.position.y : cue.transform.position.x;
+
+		// The click pushes the cue out; held where it comes to be extruded, the click is refused there
+		Level.Run("1 Mouse0 " + mouse);
+		for (int frame = 0; frame < 50 && cue.currentState == CueBehaviour.CueStates.pushing; frame++)
+			Level.Run("1 Mouse0 " + extrudedMouse);
+		Assert.Equal(CueBehaviour.CueStates.extruded, cue.currentState);
+		Assert.Equal(extruded, Along(), 3);
+
+		Level.Run("30");
+		Assert.Equal(CueBehaviour.CueStates.rest, cue.currentState);
+		Assert.Equal(rest, Along(), 3);
+	}
+
+	[Fact]
+	public void R_loads_the_same_level_again()
+	{
+		CueBehaviour before = Cue("LeftCue");
+		Level.Run("1 R");
+		Assert.NotSame(before, Cue("LeftCue"));
+		Assert.Equal(1, Level.scene);
+	}
+
+	[Fact]
+	public void Escape_loads_the_next_level_and_quits_after_the_last()
+	{
+		Level.Run("1 Escape");
+		Assert.Equal(2, Level.scene);
+
+		for (int level = 2; level < GameManager.levelArray.Length; level++)
+		{
+			Level.Run("1");
+			Level.Run("1 Escape");
+		}
+		Assert.Equal(8, Level.scene);
+		Assert.False(Level.quit);
+
+		Level.Run("1");
+		Level.Run("1 Escape");
+		Assert.True(Level.quit);
+	}
+
+	[Fact]
+	public void A_bird_at_rest_in_the_Sporthole_loads_the_next_level_and_quits_after_the_last()
+	{
+		// Moving through the hole, the bird loads nothing
+		Rigidbody2D birdBody = GameObject.FindGameObjectWithTag("Player").GetComponent<Rigidbody2D>();
+		birdBody.transform.position = new Vector3(0, 4);
+		birdBody.velocity = new Vector2(0, 1);
+		Level.Run("1");
+		Assert.Equal(1, Level.scene);
+
+		birdBody.velocity = Vector2.zero;
+		Level.Run("1");
+		Assert.Equal(2, Level.scene);
+
+		GameManager.currentLevelIndex = GameManager.levelArray.Length - 1;
+		GameObject.FindGameObjectWithTag("Player").transform.position = new Vector3(0, 4);
+		Level.Run("1");
+		Assert.True(Level.quit);
+	}
+}

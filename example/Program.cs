@@ -47,7 +47,8 @@ public static class Level
 		camera.AddComponent<Cartaskipper>();
 
 		Add<GameManager>("Untagged", 0, 4, 2, 2).GetComponent<Collider2D>().isTrigger = true;
-		Add<Rigidbody2D>("Player", 0, -3, 1, 1);
+		// Drag brings the launched bird to rest: a push of the vertical cue sends it into the Sporthole
+		Add<Rigidbody2D>("Player", 0, -3, 1, 1).GetComponent<Rigidbody2D>().drag = 3;
 		Add<Rigidbody2D>("Cue", -3, -3, 2, 1).AddComponent<LeftCue>();
 		Add<Rigidbody2D>("Cue", 3, -3, 2, 1).AddComponent<RightCue>();
 		Add<Rigidbody2D>("Cue", 0, -5, 2, 1).AddComponent<VerticalCue>();

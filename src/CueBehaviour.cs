@@ -35,4 +35,14 @@ public class CueBehaviour : MonoBehaviour
 		// ... Otherwise it starts pushing
 		currentState = CueStates.pushing;
 	}
+
+	// When the pushing cue meets the bird, it launches the bird along its direction, once a push
+	protected void Launch(Collision2D collision, Vector2 direction)
+	{
+		if (currentState == CueStates.pushing && !alreadyPushed && collision.collider.CompareTag("Player"))
+		{
+			birdRigidBody.AddForce(direction * forceMagnitude);
+			alreadyPushed = true;
+		}
+	}
 }

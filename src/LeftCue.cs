@@ -82,4 +82,9 @@ public class LeftCue : CueBehaviour {
 				break;
 		}
 	}
+
+	private void OnCollisionEnter2D(Collision2D collision)
+	{
+		Launch(collision, Vector2.right + GameManager.horizontalNormalMod);
+	}
 }

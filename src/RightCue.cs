@@ -81,4 +81,9 @@ public class RightCue : CueBehaviour {
 				break;
 		}
 	}
+
+	private void OnCollisionEnter2D(Collision2D collision)
+	{
+		Launch(collision, Vector2.left + GameManager.horizontalNormalMod);
+	}
 }

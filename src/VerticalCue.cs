@@ -79,4 +79,9 @@ public class VerticalCue : CueBehaviour {
 				break;
 		}
 	}
+
+	private void OnCollisionEnter2D(Collision2D collision)
+	{
+		Launch(collision, Vector2.up + GameManager.verticalNormalMod);
+	}
 }

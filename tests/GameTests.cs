@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -52,6 +53,41 @@ public class GameTests
 		Level.Run("30");
 		Assert.Equal(CueBehaviour.CueStates.rest, cue.currentState);
 		Assert.Equal(rest, Along(), 3);
+	}
+
+	// Pushes a cue with the keys held, and gives the way the bird moved and its fastest speed until the cue is back at rest
+	private static (int x, int y, float fastest) Launch(string keys, string mouse)
+	{
+		Rigidbody2D birdBody = GameObject.FindGameObjectWithTag("Player").GetComponent<Rigidbody2D>();
+		Vector2 start = birdBody.transform.position;
+		float fastest = 0;
+		for (int frame = 0; frame < 40; frame++)
+		{
+			Level.Run(frame == 0 ? "1 Mouse0 " + keys + " " + mouse : "1 " + keys);
+			fastest = MathF.Max(fastest, birdBody.velocity.magnitude);
+		}
+		return (MathF.Sign(birdBody.transform.position.x - start.x), MathF.Sign(birdBody.transform.position.y - start.y), fastest);
+	}
+
+	[Theory]
+	[InlineData(leftCue, 1, 0, 350f)]
+	[InlineData(rightCue, -1, 0, 350f)]
+	[InlineData(verticalCue, 0, 1, 1000f)]
+	public void A_pushing_cue_launches_the_bird_once_along_its_direction(string mouse, int x, int y, float forceMagnitude)
+	{
+		(int movedX, int movedY, float fastest) = Launch("", mouse);
+		Assert.Equal((x, y), (movedX, movedY));
+		// One launch gives the bird forceMagnitude x step of speed, less a step's drag
+		Assert.InRange(fastest, forceMagnitude * Time.fixedDeltaTime * 0.9f, forceMagnitude * Time.fixedDeltaTime);
+	}
+
+	[Theory]
+	[InlineData("W", leftCue, 1, 1)]
+	[InlineData("A", verticalCue, -1, 1)]
+	public void A_held_direction_key_bends_the_launch(string keys, string mouse, int x, int y)
+	{
+		(int movedX, int movedY, float fastest) = Launch(keys, mouse);
+		Assert.Equal((x, y), (movedX, movedY));
 	}
 
 	[Fact]

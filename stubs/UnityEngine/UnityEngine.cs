@@ -24,6 +24,9 @@ namespace UnityEngine
 		public static Vector2 zero => new Vector2(0, 0);
 		public float magnitude => MathF.Sqrt(x * x + y * y);
 
+		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
+		public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
+
 		public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
 		public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y);
 	}
@@ -152,6 +155,10 @@ namespace UnityEngine
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
+		public float drag;
+
+		// The force added since the last physics step
+		internal Vector2 force;
 
 		// Where MovePosition places the body on the next physics step
 		internal Vector2? target;
@@ -159,6 +166,12 @@ namespace UnityEngine
 		public void MovePosition(Vector2 position)
 		{
 			target = position;
+		}
+
+		// Unity's default force mode, on a body of mass 1: on the next physics step velocity grows by force x step
+		public void AddForce(Vector2 force)
+		{
+			this.force += force;
 		}
 	}
 
@@ -179,22 +192,43 @@ namespace UnityEngine
 		}
 	}
 
+	// What a collider hears of the one it meets
+	public class Collision2D
+	{
+		public Collider2D collider;
+	}
+
 	public static class Physics2D
 	{
+		// The colliders that touched each other after the last step
+		private static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+
 		// The collider whose box holds the point
 		public static Collider2D OverlapPoint(Vector2 point) => GameObject.All<Collider2D>().FirstOrDefault(c => c.Overlaps(point, Vector2.zero));
 
-		// One step of fixedDeltaTime: bodies move, then each trigger hears of the bodies' colliders inside it
+		// One step of fixedDeltaTime: forces and drag change the velocities, bodies move, colliders that begin to
+		// overlap each hear of the other, and each trigger hears of the bodies' colliders inside it
 		internal static void Step()
 		{
 			foreach (Rigidbody2D body in GameObject.All<Rigidbody2D>())
 			{
-				Vector2 position = body.transform.position;
-				body.transform.position = body.target ?? new Vector2(position.x + body.velocity.x * Time.fixedDeltaTime, position.y + body.velocity.y * Time.fixedDeltaTime);
+				body.velocity = (body.velocity + body.force * Time.fixedDeltaTime) * (1 - body.drag * Time.fixedDeltaTime);
+				body.force = Vector2.zero;
+				body.transform.position = body.target ?? (Vector2)body.transform.position + body.velocity * Time.fixedDeltaTime;
 				body.target = null;
 			}
 
 			List<Collider2D> colliders = GameObject.All<Collider2D>();
+			HashSet<(Collider2D, Collider2D)> touchingNow = new HashSet<(Collider2D, Collider2D)>();
+			foreach (Collider2D collider in colliders.Where(c => !c.isTrigger))
+				foreach (Collider2D other in colliders.Where(c => c != collider && !c.isTrigger && c.Overlaps(collider.transform.position, collider.size)))
+				{
+					touchingNow.Add((collider, other));
+					if (!touching.Contains((collider, other)))
+						Engine.Send(collider.gameObject.components, "OnCollisionEnter2D", new Collision2D { collider = other });
+				}
+			touching = touchingNow;
+
 			foreach (Collider2D trigger in colliders.Where(c => c.isTrigger))
 				foreach (Collider2D other in colliders.Where(c => c != trigger && c.attachedRigidbody != null && c.Overlaps(trigger.transform.position, trigger.size)))
 					Engine.Send(trigger.gameObject.components, "OnTriggerStay2D", other);

@@ -86,7 +86,7 @@ public class GameTests
 	[InlineData("A", verticalCue, -1, 1)]
 	public void A_held_direction_key_bends_the_launch(string keys, string mouse, int x, int y)
 	{
-		(int movedX, int movedY, float fastest) = Launch(keys, mouse);
+		(int movedX, int movedY, _) = Launch(keys, mouse);
 		Assert.Equal((x, y), (movedX, movedY));
 	}
 

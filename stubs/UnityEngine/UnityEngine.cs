@@ -261,9 +261,9 @@ namespace UnityEngine
 				behaviour.started = true;
 				behaviour.Send("Start");
 			}
-			Send(GameObject.All<Component>(), "FixedUpdate");
+			Send(GameObject.All<MonoBehaviour>(), "FixedUpdate");
 			Physics2D.Step();
-			Send(GameObject.All<Component>(), "Update");
+			Send(GameObject.All<MonoBehaviour>(), "Update");
 			Input.EndFrame();
 
 			if (SceneManagement.SceneManager.loading is int index)
@@ -280,9 +280,9 @@ namespace UnityEngine
 			SceneManagement.SceneManager.layout(index);
 		}
 
-		internal static void Send(List<Component> components, string message, params object[] args)
+		internal static void Send(IEnumerable<Component> components, string message, params object[] args)
 		{
-			foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>().ToList())
+			foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>())
 				behaviour.Send(message, args);
 		}
 	}

@@ -8,6 +8,7 @@ public class VerticalCue : CueBehaviour {
         birdRigidBody = GameObject.FindGameObjectWithTag("Player").GetComponent<Rigidbody2D>();
 
         restPosition = transform.position.y;
+        extrudedPosition = restPosition + pushDistance;
 	}
 
 	private void FixedUpdate()

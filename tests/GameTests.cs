@@ -38,9 +38,15 @@ public class GameTests
 	[InlineData("LeftCue", leftCue, "440 150", -3f, 0f)]
 	[InlineData("RightCue", rightCue, "360 150", 3f, 0f)]
 	[InlineData("VerticalCue", verticalCue, "400 200", -5f, -2f)]
+	[InlineData("VerticalCue", "400 100", "400 250", -4f, -1f)]
 	public void A_pushed_cue_is_extruded_refuses_a_push_there_and_returns_to_rest(string name, string mouse, string extrudedMouse, float rest, float extruded)
 	{
+		// Laid out at its rest position, the cue pushes its distance from there
+		Engine.Load(GameManager.levelArray[0]);
 		CueBehaviour cue = Cue(name);
+		Vector3 laidOut = cue.transform.position;
+		cue.transform.position = name == "VerticalCue" ? new Vector3(laidOut.x, rest) : new Vector3(rest, laidOut.y);
+		Level.Run("1");
 		float Along() => name == "VerticalCue" ? cue.transform.position.y : cue.transform.position.x;
 
 		// The click pushes the cue out; held where it comes to be extruded, the click is refused there

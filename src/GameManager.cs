@@ -35,12 +35,12 @@ public class GameManager : MonoBehaviour
         // Push the cue the user clicks on
         if (Input.GetKey(KeyCode.Mouse0))
         {
-            Collider2D assHole = Physics2D.OverlapPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition));
-            if (assHole != null)
+            Collider2D clickedCollider = Physics2D.OverlapPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+            if (clickedCollider != null)
             {
-                if (assHole.CompareTag("Cue"))
+                if (clickedCollider.CompareTag("Cue"))
                 {
-                    cuesByCollider[assHole].Push();
+                    cuesByCollider[clickedCollider].Push();
                 }
             }
         }
@@ -67,12 +67,12 @@ public class GameManager : MonoBehaviour
     {
         if (Input.GetKey(KeyCode.Mouse0))
         {
-            Collider2D assHole = Physics2D.OverlapPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition));
-            if (assHole != null)
+            Collider2D clickedCollider = Physics2D.OverlapPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+            if (clickedCollider != null)
             {
-                if (assHole.CompareTag("Cue"))
+                if (clickedCollider.CompareTag("Cue"))
                 {
-                    cuesByCollider[assHole].Push();
+                    cuesByCollider[clickedCollider].Push();
                 }
             }
         }

@@ -22,7 +22,7 @@ public class GameManager : MonoBehaviour
 
 	    for (int i = 0; i < cues.Length; i++)
 	    {
-	        cuesByCollider.Add(cues[i].GetComponent<Collider2D>(), cues[i].gameObject.GetComponent<CueBehaviour>());
+	        cuesByCollider.Add(cues[i].GetComponent<Collider2D>(), cues[i].GetComponent<CueBehaviour>());
 	    }
 	}
 

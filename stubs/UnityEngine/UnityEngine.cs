@@ -106,8 +106,6 @@ namespace UnityEngine
 			scene.Add(this);
 		}
 
-		public GameObject gameObject => this;
-
 		public T AddComponent<T>() where T : Component, new()
 		{
 			T component = new T();
